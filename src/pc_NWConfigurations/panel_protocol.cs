@@ -110,9 +110,9 @@ namespace pc_NWConfigurations
 
         #region DataLinkLayer
         /// <summary>
-        /// Values are positional and go on the wire as bytes. The LAST_POLLED and LAST_REPEATER
-        /// aliases share values with other members, and only the PC and global addresses are
-        /// pinned.
+        /// Values are positional and go on the wire as bytes. The LAST_POLLED, LAST_REPEATER and
+        /// PC_ADDRESS aliases share values with other members, and only the PC, zone board,
+        /// mimic, no-address and global addresses are pinned.
         /// </summary>
         public enum REMOTE_BOARD_ADDRESS
         {
@@ -170,6 +170,10 @@ namespace pc_NWConfigurations
             REMOTE_BOARD_LAST_REPEATER_ADDRESS = REMOTE_DISPLAY_10,
 
             REMOTE_ADDRESS_PC = 240,
+            PC_ADDRESS = REMOTE_ADDRESS_PC,
+            ZONE_BOARD_ADDRESS = 241,
+            MIMIC_ADDRESS = 242,
+            NO_ADDRESS = 254,
             REMOTE_ADDRESS_GLOBAL = 255
         };
 
