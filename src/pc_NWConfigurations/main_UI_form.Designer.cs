@@ -454,7 +454,7 @@ namespace pc_NWConfigurations
             this.tsslConnection});
             this.statusStrip1.Location = new System.Drawing.Point(0, 499);
             this.statusStrip1.Name = "statusStrip1";
-            this.statusStrip1.Size = new System.Drawing.Size(526, 22);
+            this.statusStrip1.Size = new System.Drawing.Size(760, 22);
             this.statusStrip1.TabIndex = 39;
             this.statusStrip1.Text = "statusStrip1";
             // 
@@ -489,7 +489,7 @@ namespace pc_NWConfigurations
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(526, 521);
+            this.ClientSize = new System.Drawing.Size(760, 521);
             this.Controls.Add(this.lblComPort);
             this.Controls.Add(this.cmbComPort);
             this.Controls.Add(this.btnConnect);
@@ -532,6 +532,7 @@ namespace pc_NWConfigurations
             this.Controls.Add(this.statusStrip1);
             this.Name = "main_UI_form";
             this.Text = "NW Card Configurations";
+            this.Load += new System.EventHandler(this.main_UI_form_Load);
             ((System.ComponentModel.ISupportInitialize)(this.nudBmsNum)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudBmsUart)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudServerPort)).EndInit();

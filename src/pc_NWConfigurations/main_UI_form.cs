@@ -26,6 +26,15 @@ namespace pc_NWConfigurations
         }
 
         /// <summary>
+        /// The warning labels start hidden, and computer_protocol shows them from the serial thread
+        /// only where InvokeRequired says so, which needs their handles: they are made here.
+        /// </summary>
+        private void main_UI_form_Load(object sender, EventArgs e)
+        {
+            IntPtr[] warning_handles = { lblBmsChk.Handle, lblSrvrNameChk.Handle, lblinvalidSrvrPort.Handle };
+        }
+
+        /// <summary>
         /// Raised on the serial thread, so the status bar is updated through the UI thread.
         /// </summary>
         private void comport_connection_changed(object sender, bool connected)
