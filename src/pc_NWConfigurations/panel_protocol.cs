@@ -387,10 +387,10 @@ namespace pc_NWConfigurations
                 else if (charcheck == IB_COMMS_STX)
                 {
                     // A raw STX inside a frame drops the partial frame and begins a new one.
-                    // msg_data[0] is not rewritten and the count starts at 0, unlike the
+                    // msg_data[0] already holds the STX, so the count starts at 1 as on the
                     // idle-state path.
                     rx_currState = DATA_LINK_LAYER_STATES.DL_LAYER_RX_DATA;
-                    msg_rx_count = 0;
+                    msg_rx_count = 1;
                     f_last_was_esc = false;
                     ret = false;
                     char_check = IB_COMMS_STX;
@@ -551,9 +551,9 @@ namespace pc_NWConfigurations
                 case IB_COMMS_MESS_TYPES.PC_COMMS_MESSAGE_PC_PROTOCOL:
                     {
                         List<byte> temp_data = new List<byte>();
-                        // The whole buffer is copied, so the payload passed on carries the CRC,
-                        // the ETX and any stale bytes up to MAX_MSG_SIZE.
-                        temp_data.AddRange(msg_data);
+                        // Only the header and the data_length bytes of payload are passed on,
+                        // so no CRC, ETX or stale bytes of an earlier frame follow it.
+                        temp_data.AddRange(msg_data.Take(6 + data_length));
                         temp_data.RemoveRange(0, 6);
 
                         {
