@@ -8,18 +8,24 @@ namespace pc_NWConfigurations.Tests
 {
     public class protocol_tests
     {
+        // The CRC's four bytes, most significant first.
+        static byte[] crc_of(IEnumerable<byte> data)
+        {
+            uint crc = crc32.Instance.reset();
+            foreach (byte b in data)
+            {
+                crc = crc32.Instance.calculate(crc, b);
+            }
+            return new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc };
+        }
+
         // A card reply as it comes off the wire: link header, PC header, message, CRC, escaped.
         static List<byte> card_frame(byte type, params byte[] message)
         {
             List<byte> body = new List<byte> { 0, 240, 4, 15, 0, 240, 4, 240, 4, 1, type, 0 };
             body.AddRange(message);
             body[0] = (byte)(body.Count - 5);
-            uint crc = crc32.Instance.reset();
-            foreach (byte b in body)
-            {
-                crc = crc32.Instance.calculate(crc, b);
-            }
-            body.AddRange(new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc });
+            body.AddRange(crc_of(body));
             return panel_protocol.Instance.check_esc_characters(body);
         }
 
@@ -148,12 +154,7 @@ namespace pc_NWConfigurations.Tests
                         192, 168, 3, 27, 7, (byte)'m', (byte)'y', (byte)'.', (byte)'h', (byte)'o', (byte)'s', (byte)'t',
                         0xAA, 0xBB, 0xCC, 0xDD, 0xEE, 0x02, 0x1F, 0x90, 1, 0, 1, 0 },
                     body.Skip(12).Take(body.Count - 16));
-                uint crc = crc32.Instance.reset();
-                foreach (byte b in body.Take(body.Count - 4))
-                {
-                    crc = crc32.Instance.calculate(crc, b);
-                }
-                Assert.Equal(new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc }, body.Skip(body.Count - 4));
+                Assert.Equal(crc_of(body.Take(body.Count - 4)), body.Skip(body.Count - 4));
 
                 // The card's reply of type 39, after another message, is shown in the status bar.
                 receive(card_frame(1, 8, 4));
@@ -233,12 +234,7 @@ namespace pc_NWConfigurations.Tests
         public void crc_of_a_known_frame()
         {
             // The link and PC headers of a welcome frame with sequence number 1.
-            uint crc = crc32.Instance.reset();
-            foreach (byte b in new byte[] { 7, 4, 240, 15, 0, 241, 240, 242, 254, 1, 1, 0 })
-            {
-                crc = crc32.Instance.calculate(crc, b);
-            }
-            Assert.Equal(0x95CD64D8u, crc);
+            Assert.Equal(new byte[] { 0x95, 0xCD, 0x64, 0xD8 }, crc_of(new byte[] { 7, 4, 240, 15, 0, 241, 240, 242, 254, 1, 1, 0 }));
         }
     }
 }
