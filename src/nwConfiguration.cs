@@ -21,6 +21,7 @@ public class nwConfiguration
         networkSettings.setDefault();
     }
 
+    [Serializable]
     public class nwSettings
     {
         public byte serNameLen;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using pc_NWConfigurations;
 using Xunit;
 
@@ -44,6 +45,14 @@ namespace pc_NWConfigurations.Tests
                 Assert.Equal("10.1.2.3", form.txtIpAddress.Text);
                 Assert.Equal(4321, form.nudServerPort.Value);
                 Assert.True(form.chkDisableEvent.Checked);
+
+                // The runtime serializer stores the whole configuration, settings included, too.
+                using (MemoryStream stream = new MemoryStream())
+                {
+                    new BinaryFormatter().Serialize(stream, nw_conf_control.Instance.curr_nw_config);
+                    stream.Position = 0;
+                    Assert.Equal(4321, ((nwConfiguration)new BinaryFormatter().Deserialize(stream)).networkSettings.serverPort);
+                }
 
                 form.load_config(bad);
                 Assert.Equal("server.test", form.txtServerName.Text);
