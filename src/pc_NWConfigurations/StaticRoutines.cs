@@ -23,24 +23,26 @@ namespace pc_NWConfigurations
             ThreadSafeRedrawScreen();
         }
         /// <summary>
-        /// Off the UI thread this re-invokes itself on MainWin's thread, where InvokeRequired is
-        /// false and nothing more happens; OnRefreshRequest is never raised here.
+        /// Off the UI thread this re-invokes itself on MainWin's thread, where OnRefreshRequest is
+        /// raised.
         /// </summary>
         public static void ThreadSafeRedrawScreen()
         {
             if (MainWin != null && MainWin.InvokeRequired)
                 MainWin.Invoke(new redraw_forms_delegate(ThreadSafeRedrawScreen));
+            else
+                OnRefreshRequest?.Invoke();
         }
         /// <summary>
         /// Invoke blocks the caller until the handler has run on the UI thread. If no handler is
-        /// subscribed, the event is null and the call throws.
+        /// subscribed, nothing is raised.
         /// </summary>
         public static void ThreadSafeComms_status_change(string value)
         {
             if (MainWin != null && MainWin.InvokeRequired)
                 MainWin.Invoke(new refresh_comms_status_bar_text_delegate(ThreadSafeComms_status_change),new object[] { value });
             else
-            OnCommsStatusChange(value);
+            OnCommsStatusChange?.Invoke(value);
         }
         /// <summary>
         /// Same marshalling as the status change, but raises OnCommsRxChange.
@@ -50,7 +52,7 @@ namespace pc_NWConfigurations
             if (MainWin != null && MainWin.InvokeRequired)
                 MainWin.Invoke(new refresh_comms_status_bar_text_delegate(ThreadSafeComms_rx_change), new object[] { value });
             else
-                OnCommsRxChange(value);
+                OnCommsRxChange?.Invoke(value);
         }
     }
 
