@@ -150,6 +150,9 @@ namespace pc_NWConfigurations
         // public comms class functions
         public void stop_comms()
         {
+            // No tick may send or reopen the port once the user has stopped; start_comms starts
+            // the timer again.
+            comms_timer.Stop();
             if (comms_serial_port.IsOpen)
             {
                 try
@@ -266,8 +269,9 @@ namespace pc_NWConfigurations
             if (com_ports.Count != 0)
             {
                 change_current_comms_state(comms_state_t.OPENING_PORT);
-                // With the iterator at zero this loop runs at most once: a successful open raises
-                // it to one, a failure breaks out.
+                // The iterator starts at zero on every call, a retry after a timeout included, so
+                // this loop runs once: a successful open raises it to one, a failure breaks out.
+                com_ports_itr = 0;
                 while ((com_ports_itr) == 0)
                 {
                     // The port opened is com_port_name, not an entry from com_ports; the list only

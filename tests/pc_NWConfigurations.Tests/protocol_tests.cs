@@ -20,7 +20,7 @@ namespace pc_NWConfigurations.Tests
         }
 
         // A card reply as it comes off the wire: link header, PC header, message, CRC, escaped.
-        static List<byte> card_frame(byte type, params byte[] message)
+        internal static List<byte> card_frame(byte type, params byte[] message)
         {
             List<byte> body = new List<byte> { 0, 240, 4, 15, 0, 240, 4, 240, 4, 1, type, 0 };
             body.AddRange(message);
