@@ -281,11 +281,14 @@ namespace pc_NWConfigurations
             if ((byte)nw_conf_control.Instance.curr_nw_config.networkSettings.bmsNum == 0)
             {
                 flag = false;
-                // The label is only shown when called off the UI thread. Called on the UI thread,
-                // the warning stays hidden.
+                // Off the UI thread the label is shown through Invoke, on it directly.
                 if (mainForm.lblBmsChk.InvokeRequired)
                 {
                     mainForm.lblBmsChk.Invoke((MethodInvoker)delegate { mainForm.lblBmsChk.Visible = true; });
+                }
+                else
+                {
+                    mainForm.lblBmsChk.Visible = true;
                 }
             }
             else
@@ -330,6 +333,10 @@ namespace pc_NWConfigurations
                 {
                     mainForm.lblSrvrNameChk.Invoke((MethodInvoker)delegate { mainForm.lblSrvrNameChk.Visible = true; });
                 }
+                else
+                {
+                    mainForm.lblSrvrNameChk.Visible = true;
+                }
             }
             else
             {
@@ -355,6 +362,10 @@ namespace pc_NWConfigurations
                 if (mainForm.lblinvalidSrvrPort.InvokeRequired)
                 {
                     mainForm.lblinvalidSrvrPort.Invoke((MethodInvoker)delegate { mainForm.lblinvalidSrvrPort.Visible = true; });
+                }
+                else
+                {
+                    mainForm.lblinvalidSrvrPort.Visible = true;
                 }
             }
             else

@@ -53,7 +53,7 @@ namespace pc_NWConfigurations
     } 
     
         /// <summary>
-        /// A file that fails to parse leaves curr_nw_config as it was. A missing file throws from
+        /// A file that fails to parse, or holds no configuration, leaves curr_nw_config as it was. A missing file throws from
         /// File.Open, outside the try.
         /// </summary>
         public void deserialize_it(string Filename) 
@@ -66,7 +66,7 @@ namespace pc_NWConfigurations
             JsonSerializer serializer = new JsonSerializer(); 
             try 
             { 
-                curr_nw_config = (nwConfiguration)serializer.Deserialize(jr, typeof(nwConfiguration)); 
+                curr_nw_config = (nwConfiguration)serializer.Deserialize(jr, typeof(nwConfiguration)) ?? curr_nw_config; 
             } 
             catch (Exception e) 
             { 

@@ -74,7 +74,7 @@ namespace pc_NWConfigurations
                 "LCD MIMIC",
                 "AOV PANEL",
                 "AOV_CUTDOWN",
-                "VDR CARD",
+                "VDR RELAY CARD",
                 "GAS CARD",
                 "PSU CARD" ,
                 "DIsplay Board" };
