@@ -281,15 +281,7 @@ namespace pc_NWConfigurations
             if ((byte)nw_conf_control.Instance.curr_nw_config.networkSettings.bmsNum == 0)
             {
                 flag = false;
-                // Off the UI thread the label is shown through Invoke, on it directly.
-                if (mainForm.lblBmsChk.InvokeRequired)
-                {
-                    mainForm.lblBmsChk.Invoke((MethodInvoker)delegate { mainForm.lblBmsChk.Visible = true; });
-                }
-                else
-                {
-                    mainForm.lblBmsChk.Visible = true;
-                }
+                mainForm.lblBmsChk.UIThreadInvoke(() => mainForm.lblBmsChk.Visible = true);
             }
             else
             {
@@ -329,14 +321,7 @@ namespace pc_NWConfigurations
             if (nw_conf_control.Instance.curr_nw_config.networkSettings.serNameLen == 0)
             {
                 flag = false;
-                if (mainForm.lblSrvrNameChk.InvokeRequired)
-                {
-                    mainForm.lblSrvrNameChk.Invoke((MethodInvoker)delegate { mainForm.lblSrvrNameChk.Visible = true; });
-                }
-                else
-                {
-                    mainForm.lblSrvrNameChk.Visible = true;
-                }
+                mainForm.lblSrvrNameChk.UIThreadInvoke(() => mainForm.lblSrvrNameChk.Visible = true);
             }
             else
             {
@@ -359,14 +344,7 @@ namespace pc_NWConfigurations
             if (nw_conf_control.Instance.curr_nw_config.networkSettings.serverPort == 0)
             {
                 flag = false;
-                if (mainForm.lblinvalidSrvrPort.InvokeRequired)
-                {
-                    mainForm.lblinvalidSrvrPort.Invoke((MethodInvoker)delegate { mainForm.lblinvalidSrvrPort.Visible = true; });
-                }
-                else
-                {
-                    mainForm.lblinvalidSrvrPort.Visible = true;
-                }
+                mainForm.lblinvalidSrvrPort.UIThreadInvoke(() => mainForm.lblinvalidSrvrPort.Visible = true);
             }
             else
             {

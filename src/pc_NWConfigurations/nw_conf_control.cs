@@ -53,8 +53,8 @@ namespace pc_NWConfigurations
     } 
     
         /// <summary>
-        /// A file that fails to parse, or holds no configuration, leaves curr_nw_config as it was. A missing file throws from
-        /// File.Open, outside the try.
+        /// A file that fails to parse, or holds no configuration, leaves curr_nw_config as it was. A
+        /// missing file throws from File.Open, outside the try.
         /// </summary>
         public void deserialize_it(string Filename) 
         { 
