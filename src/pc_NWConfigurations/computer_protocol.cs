@@ -71,14 +71,10 @@ namespace pc_NWConfigurations
             if (value != last_message)
             {
                 last_message = value;
-                int indexnum = protocol_message_strings.Length;
                 // A type value at or past the end of the string table is stored but not displayed.
                 // This avoids an index out of range exception for unknown types read off the wire.
-                if ((int)value >= indexnum)
-                {
-
-                }
-                else static_routines.ThreadSafeComms_rx_change(protocol_message_strings[(int)value]);
+                if ((int)value < protocol_message_strings.Length)
+                    static_routines.ThreadSafeComms_rx_change(protocol_message_strings[(int)value]);
             }
         }
 
@@ -173,18 +169,14 @@ namespace pc_NWConfigurations
         /// </summary>
         public List<byte> build_set_time()
         {
-            TimeZone localZone = TimeZone.CurrentTimeZone;
-            // The daylight-saving changes are fetched but not added to the frame.
-            System.Globalization.DaylightTime daylight = localZone.GetDaylightChanges(DateTime.Today.Year);
-
             DateTime dateTime = DateTime.Now;
 
-            int protmsg=(int)protocol_messages.MSG_TIME_DATE;
-            int destaddr = 255;
-            int srceaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
+            protocol_messages protmsg = protocol_messages.MSG_TIME_DATE;
+            panel_protocol.REMOTE_BOARD_ADDRESS destaddr = panel_protocol.REMOTE_BOARD_ADDRESS.REMOTE_ADDRESS_GLOBAL;
+            panel_protocol.REMOTE_BOARD_ADDRESS srceaddr = panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
 
-            int tobrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
-            int frombrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS tobrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS frombrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
 
             bool acked_flag = false;
             bool first_in_cfg = false;
@@ -192,14 +184,14 @@ namespace pc_NWConfigurations
 
             List<byte> fred;
             // The byte counter wraps from 255 back to 0.
-            byte seqnum = (byte)(sequence_number);
+            byte seqnum = sequence_number;
             sequence_number++;
 
-            fred = build_pc_prot_header((protocol_messages)protmsg,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)destaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)srceaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)tobrdaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)frombrdaddr,
+            fred = build_pc_prot_header(protmsg,
+                                        destaddr,
+                                        srceaddr,
+                                        tobrdaddr,
+                                        frombrdaddr,
                                         acked_flag, first_in_cfg, last_in_cfg,seqnum);
 
             //Build time data 
@@ -223,12 +215,12 @@ namespace pc_NWConfigurations
         /// </summary>
         public List<byte> build_welcome_msg()
         {
-            int protmsg = (int)protocol_messages.MSG_WELCOME;
-            int destaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.ZONE_BOARD_ADDRESS;
-            int srceaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
+            protocol_messages protmsg = protocol_messages.MSG_WELCOME;
+            panel_protocol.REMOTE_BOARD_ADDRESS destaddr = panel_protocol.REMOTE_BOARD_ADDRESS.ZONE_BOARD_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS srceaddr = panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
 
-            int tobrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.MIMIC_ADDRESS;
-            int frombrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS tobrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.MIMIC_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS frombrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
 
             bool acked_flag = false;
             bool first_in_cfg = false;
@@ -237,11 +229,11 @@ namespace pc_NWConfigurations
             byte seqnum = sequence_number;
             sequence_number++;
 
-            fred = build_pc_prot_header((protocol_messages)protmsg,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)destaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)srceaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)tobrdaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)frombrdaddr,
+            fred = build_pc_prot_header(protmsg,
+                                        destaddr,
+                                        srceaddr,
+                                        tobrdaddr,
+                                        frombrdaddr,
                                         acked_flag, first_in_cfg, last_in_cfg, seqnum);
 
             return fred;
@@ -255,12 +247,12 @@ namespace pc_NWConfigurations
         public List<byte> build_nw_configuration_set_msg()
         {
             bool flag = true;
-            int protmsg = (int)protocol_messages.MSG_NW_CONFIGURATION_SET;
-            int destaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.ZONE_BOARD_ADDRESS;
-            int srceaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
+            protocol_messages protmsg = protocol_messages.MSG_NW_CONFIGURATION_SET;
+            panel_protocol.REMOTE_BOARD_ADDRESS destaddr = panel_protocol.REMOTE_BOARD_ADDRESS.ZONE_BOARD_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS srceaddr = panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
 
-            int tobrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.MIMIC_ADDRESS;
-            int frombrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS tobrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.MIMIC_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS frombrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
 
             bool acked_flag = false;
             bool first_in_cfg = false;
@@ -269,11 +261,11 @@ namespace pc_NWConfigurations
             byte seqnum = sequence_number;
             sequence_number++;
 
-            List<byte> fred = build_pc_prot_header((protocol_messages)protmsg,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)destaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)srceaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)tobrdaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)frombrdaddr,
+            List<byte> fred = build_pc_prot_header(protmsg,
+                                        destaddr,
+                                        srceaddr,
+                                        tobrdaddr,
+                                        frombrdaddr,
                                         acked_flag, first_in_cfg, last_in_cfg, seqnum);
 
             // A zero BMS number leaves its byte out of the frame, but the frame is then thrown
@@ -372,12 +364,12 @@ namespace pc_NWConfigurations
 
         public List<byte> build_nw_configuration_req_msg()
         {
-            int protmsg = (int)protocol_messages.MSG_NW_CONFIGURATION_REQ;
-            int destaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.ZONE_BOARD_ADDRESS;
-            int srceaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
+            protocol_messages protmsg = protocol_messages.MSG_NW_CONFIGURATION_REQ;
+            panel_protocol.REMOTE_BOARD_ADDRESS destaddr = panel_protocol.REMOTE_BOARD_ADDRESS.ZONE_BOARD_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS srceaddr = panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
 
-            int tobrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.MIMIC_ADDRESS;
-            int frombrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS tobrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.MIMIC_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS frombrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
 
             bool acked_flag = false;
             bool first_in_cfg = false;
@@ -386,11 +378,11 @@ namespace pc_NWConfigurations
             byte seqnum = sequence_number;
             sequence_number++;
 
-            fred = build_pc_prot_header((protocol_messages)protmsg,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)destaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)srceaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)tobrdaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)frombrdaddr,
+            fred = build_pc_prot_header(protmsg,
+                                        destaddr,
+                                        srceaddr,
+                                        tobrdaddr,
+                                        frombrdaddr,
                                         acked_flag, first_in_cfg, last_in_cfg, seqnum);
 
             return fred;
@@ -418,13 +410,13 @@ namespace pc_NWConfigurations
                     break;
             }
 
-            int protmsg = (int)protocol_messages.MSG_TEXT_NAMES_UPLOAD;
+            protocol_messages protmsg = protocol_messages.MSG_TEXT_NAMES_UPLOAD;
             // Sent to the address the panel gave in its welcome message.
-            int destaddr = (int)panel_protocol.Instance.panel_status.address;
-            int srceaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS destaddr = (panel_protocol.REMOTE_BOARD_ADDRESS)panel_protocol.Instance.panel_status.address;
+            panel_protocol.REMOTE_BOARD_ADDRESS srceaddr = panel_protocol.REMOTE_BOARD_ADDRESS.PC_ADDRESS;
 
-            int tobrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
-            int frombrdaddr = (int)panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS tobrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
+            panel_protocol.REMOTE_BOARD_ADDRESS frombrdaddr = panel_protocol.REMOTE_BOARD_ADDRESS.NO_ADDRESS;
 
             bool acked_flag = false;
             bool first_in_cfg = false;
@@ -433,11 +425,11 @@ namespace pc_NWConfigurations
             byte seqnum = sequence_number;
             sequence_number++;
 
-            fred = build_pc_prot_header((protocol_messages)protmsg,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)destaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)srceaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)tobrdaddr,
-                                        (panel_protocol.REMOTE_BOARD_ADDRESS)frombrdaddr,
+            fred = build_pc_prot_header(protmsg,
+                                        destaddr,
+                                        srceaddr,
+                                        tobrdaddr,
+                                        frombrdaddr,
                                         acked_flag, first_in_cfg, last_in_cfg, seqnum);
             fred.Add((byte)name_type);
             // Numbers above 255 are truncated to the low byte.
