@@ -182,12 +182,12 @@ namespace pc_NWConfigurations
             bool first_in_cfg = false;
             bool last_in_cfg = false;
 
-            List<byte> fred;
+            List<byte> message;
             // The byte counter wraps from 255 back to 0.
             byte seqnum = sequence_number;
             sequence_number++;
 
-            fred = build_pc_prot_header(protmsg,
+            message = build_pc_prot_header(protmsg,
                                         destaddr,
                                         srceaddr,
                                         tobrdaddr,
@@ -195,19 +195,19 @@ namespace pc_NWConfigurations
                                         acked_flag, first_in_cfg, last_in_cfg,seqnum);
 
             //Build time data 
-            fred.Add((byte)dateTime.Hour);
-            fred.Add((byte)dateTime.Minute);
-            fred.Add((byte)dateTime.Second);
+            message.Add((byte)dateTime.Hour);
+            message.Add((byte)dateTime.Minute);
+            message.Add((byte)dateTime.Second);
             // Fixed zero byte between seconds and day.
-            fred.Add((byte)0);
-            fred.Add((byte)dateTime.Day);
-            fred.Add((byte)dateTime.Month);
+            message.Add((byte)0);
+            message.Add((byte)dateTime.Day);
+            message.Add((byte)dateTime.Month);
             // DayOfWeek gives Sunday as 0, up to Saturday as 6.
-            fred.Add((byte)dateTime.DayOfWeek);
+            message.Add((byte)dateTime.DayOfWeek);
             // Year is sent as an offset from 2000, so 2024 goes out as 24. Years before 2000 or
             // after 2255 do not fit in the byte.
-            fred.Add((byte)(dateTime.Year - 2000));
-            return fred;
+            message.Add((byte)(dateTime.Year - 2000));
+            return message;
         }
 
         /// <summary>
@@ -225,18 +225,18 @@ namespace pc_NWConfigurations
             bool acked_flag = false;
             bool first_in_cfg = false;
             bool last_in_cfg = false;
-            List<byte> fred;
+            List<byte> message;
             byte seqnum = sequence_number;
             sequence_number++;
 
-            fred = build_pc_prot_header(protmsg,
+            message = build_pc_prot_header(protmsg,
                                         destaddr,
                                         srceaddr,
                                         tobrdaddr,
                                         frombrdaddr,
                                         acked_flag, first_in_cfg, last_in_cfg, seqnum);
 
-            return fred;
+            return message;
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace pc_NWConfigurations
             byte seqnum = sequence_number;
             sequence_number++;
 
-            List<byte> fred = build_pc_prot_header(protmsg,
+            List<byte> message = build_pc_prot_header(protmsg,
                                         destaddr,
                                         srceaddr,
                                         tobrdaddr,
@@ -277,38 +277,38 @@ namespace pc_NWConfigurations
             }
             else
             {
-                fred.Add((byte)nw_conf_control.Instance.curr_nw_config.networkSettings.bmsNum);
+                message.Add((byte)nw_conf_control.Instance.curr_nw_config.networkSettings.bmsNum);
             }
 
             // Field order here must match what the card expects: BMS number, UART, DHCP, manual
             // flag, IP, subnet, gateway, DNS1, DNS2, server name, MAC, port, flags.
-            fred.Add((byte)nw_conf_control.Instance.curr_nw_config.networkSettings.bmsUart);
+            message.Add((byte)nw_conf_control.Instance.curr_nw_config.networkSettings.bmsUart);
             
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipUseDhcp);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipUseMannual);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipAddUser[0]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipAddUser[1]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipAddUser[2]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipAddUser[3]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.subNetUser[0]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.subNetUser[1]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.subNetUser[2]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.subNetUser[3]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipUseDhcp);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipUseMannual);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipAddUser[0]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipAddUser[1]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipAddUser[2]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.ipAddUser[3]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.subNetUser[0]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.subNetUser[1]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.subNetUser[2]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.subNetUser[3]);
 
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.defGatewayUser[0]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.defGatewayUser[1]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.defGatewayUser[2]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.defGatewayUser[3]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.defGatewayUser[0]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.defGatewayUser[1]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.defGatewayUser[2]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.defGatewayUser[3]);
 
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.primaryDNS[0]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.primaryDNS[1]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.primaryDNS[2]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.primaryDNS[3]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.primaryDNS[0]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.primaryDNS[1]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.primaryDNS[2]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.primaryDNS[3]);
 
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.secondaryDNS[0]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.secondaryDNS[1]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.secondaryDNS[2]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.secondaryDNS[3]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.secondaryDNS[0]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.secondaryDNS[1]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.secondaryDNS[2]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.secondaryDNS[3]);
 
             if (nw_conf_control.Instance.curr_nw_config.networkSettings.serNameLen == 0)
             {
@@ -319,19 +319,19 @@ namespace pc_NWConfigurations
             {
                 // The server name is length-prefixed: one length byte, then that many bytes of
                 // serverName.
-                fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.serNameLen);
+                message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.serNameLen);
                 for (int i = 0; i < nw_conf_control.Instance.curr_nw_config.networkSettings.serNameLen; i++)
                 {
-                    fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.serverName[i]);
+                    message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.serverName[i]);
                 }
             }
 
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[0]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[1]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[2]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[3]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[4]);
-            fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[5]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[0]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[1]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[2]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[3]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[4]);
+            message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.macAddress[5]);
 
             if (nw_conf_control.Instance.curr_nw_config.networkSettings.serverPort == 0)
             {
@@ -342,14 +342,14 @@ namespace pc_NWConfigurations
             {
                 // Port is sent big-endian. For example, 8080 (0x1F90) is sent as 0x1F then 0x90.
                 // The mask keeps the low 8 bits.
-                fred.Add((byte)((nw_conf_control.Instance.curr_nw_config.networkSettings.serverPort >> 8)
+                message.Add((byte)((nw_conf_control.Instance.curr_nw_config.networkSettings.serverPort >> 8)
                 & ~0xffffff00));
-                fred.Add((byte)(nw_conf_control.Instance.curr_nw_config.networkSettings.serverPort & ~0xffffff00));
+                message.Add((byte)(nw_conf_control.Instance.curr_nw_config.networkSettings.serverPort & ~0xffffff00));
 
-                fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.connectToServer);
-                fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.disableKeyFromServer);
-                fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.disableEventFromServer);
-                fred.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.disableStatusFromServer);
+                message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.connectToServer);
+                message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.disableKeyFromServer);
+                message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.disableEventFromServer);
+                message.Add(nw_conf_control.Instance.curr_nw_config.networkSettings.disableStatusFromServer);
             }
 
             // Failed checks still use up a sequence number, even though no frame is returned.
@@ -358,7 +358,7 @@ namespace pc_NWConfigurations
                 return null;
             }
 
-            return fred;
+            return message;
         }
 
 
@@ -374,18 +374,18 @@ namespace pc_NWConfigurations
             bool acked_flag = false;
             bool first_in_cfg = false;
             bool last_in_cfg = false;
-            List<byte> fred;
+            List<byte> message;
             byte seqnum = sequence_number;
             sequence_number++;
 
-            fred = build_pc_prot_header(protmsg,
+            message = build_pc_prot_header(protmsg,
                                         destaddr,
                                         srceaddr,
                                         tobrdaddr,
                                         frombrdaddr,
                                         acked_flag, first_in_cfg, last_in_cfg, seqnum);
 
-            return fred;
+            return message;
         }
 
         /// <summary>
@@ -421,21 +421,21 @@ namespace pc_NWConfigurations
             bool acked_flag = false;
             bool first_in_cfg = false;
             bool last_in_cfg = false;
-            List<byte> fred;
+            List<byte> message;
             byte seqnum = sequence_number;
             sequence_number++;
 
-            fred = build_pc_prot_header(protmsg,
+            message = build_pc_prot_header(protmsg,
                                         destaddr,
                                         srceaddr,
                                         tobrdaddr,
                                         frombrdaddr,
                                         acked_flag, first_in_cfg, last_in_cfg, seqnum);
-            fred.Add((byte)name_type);
+            message.Add((byte)name_type);
             // Numbers above 255 are truncated to the low byte.
-            fred.Add((byte)text_name_number);
-            fred.Add(0);
-            return fred;
+            message.Add((byte)text_name_number);
+            message.Add(0);
+            return message;
         }
 
 
