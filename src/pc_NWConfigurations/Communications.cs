@@ -281,7 +281,7 @@ namespace pc_NWConfigurations
                         com_ports_itr++;
                         result = COM_PORT_RESPONSE.COM_PORT_OK;
                         change_current_comms_state(comms_state_t.PORT_OPENED);
-                        System.Diagnostics.Debug.WriteLine("port opened" + com_port_name); ;
+                        System.Diagnostics.Debug.WriteLine("port opened" + com_port_name);
                     }
                     else
                     {
@@ -289,7 +289,7 @@ namespace pc_NWConfigurations
                         break;
                     }
                 }
-                if ((int)result != (int)COM_PORT_RESPONSE.COM_PORT_OK)
+                if (result != COM_PORT_RESPONSE.COM_PORT_OK)
                 {
                     result = COM_PORT_RESPONSE.NO_MORE_COMM_PORTS;
                 }
@@ -504,7 +504,8 @@ namespace pc_NWConfigurations
                         // step follows quickly.
                         Communications.Instance.timer_start(processing_time);
                         // Any complete message counts as proof that the link is up.
-                        Communications.Instance.OnConnectionChanged(true);                   }
+                        Communications.Instance.OnConnectionChanged(true);
+                    }
                 }
             }
             catch (Exception ex)

@@ -39,8 +39,7 @@ namespace pc_NWConfigurations
         /// </summary>
         public UInt32 reset()
         {
-            UInt32 Crc = 0xffffffff;
-            return Crc;
+            return 0xffffffff;
 
 
         }
@@ -56,11 +55,11 @@ namespace pc_NWConfigurations
             {
                 if ((Crc & 0x80000000) != 0)
                 {
-                    Crc = (UInt32)((Crc << 1) ^ 0x04c11db7); // Polynomial used in STM32
+                    Crc = (Crc << 1) ^ 0x04c11db7; // Polynomial used in STM32
                 }
                 else
                 {
-                    Crc = (UInt32)(Crc << 1);
+                    Crc = Crc << 1;
                 }
             }
 

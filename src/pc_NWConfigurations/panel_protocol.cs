@@ -294,9 +294,7 @@ namespace pc_NWConfigurations
         // <summary>Recieve character from 422 and decipher into message </summary>
         public bool ib_comms_dl_receive(byte rxByte)
         {
-            bool responce = false;
-            responce = ib_comms_dl_decode(rxByte);
-            return responce;
+            return ib_comms_dl_decode(rxByte);
         }
 
         private bool ib_comms_dl_decode(byte dc)
