@@ -537,8 +537,6 @@ namespace pc_NWConfigurations
             bool ret_val = false;
 
             int data_length = msg_data[1];
-            REMOTE_BOARD_ADDRESS remote_board_address = (REMOTE_BOARD_ADDRESS)msg_data[2];
-            REMOTE_BOARD_ADDRESS remote_from_address = (REMOTE_BOARD_ADDRESS)msg_data[3];
             IB_COMMS_MESS_TYPES message_type = (IB_COMMS_MESS_TYPES)msg_data[4];
 
             switch (message_type)
