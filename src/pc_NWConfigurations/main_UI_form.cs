@@ -26,8 +26,9 @@ namespace pc_NWConfigurations
         }
 
         /// <summary>
-        /// The warning labels start hidden, and computer_protocol shows them from the serial thread
-        /// only where InvokeRequired says so, which needs their handles: they are made here.
+        /// The warning labels start hidden; computer_protocol shows and clears them from the serial
+        /// thread through Invoke only where InvokeRequired says so, which needs their handles: they
+        /// are made here.
         /// </summary>
         private void main_UI_form_Load(object sender, EventArgs e)
         {
